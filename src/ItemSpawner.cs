@@ -64,9 +64,9 @@ public class ItemSpawner : MonoBehaviour {
 
             GameObject g = (GameObject)Instantiate(ItemPrefabs[index]);
             g.transform.SetParent(transform);
-            // The integer Range excludes its upper bound, so x runs from 0 to PathWidth - sizeX -
-            // 1.
-            g.transform.position = new Vector3(UnityEngine.Random.Range(0, PathWidth - sizeX[index]), 0,
+            // The integer Range excludes its upper bound, so the + 1 lets x run from 0 to PathWidth -
+            // sizeX, the last position that fits.
+            g.transform.position = new Vector3(UnityEngine.Random.Range(0, PathWidth - sizeX[index] + 1), 0,
                 SpawnPoint.position.z);
 
             

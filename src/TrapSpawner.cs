@@ -43,9 +43,9 @@ public class TrapSpawner : MonoBehaviour {
 	void Update () {
         if (nextSpawnTime <= 0)
         {
-            // The integer Range excludes its upper bound, so with MaxBatchSize 2 the batch is
-            // always one.
-            int batchSize = Random.Range(1, MaxBatchSize);
+            // The integer Range excludes its upper bound, so the + 1 makes a batch 1 to
+            // MaxBatchSize traps.
+            int batchSize = Random.Range(1, MaxBatchSize + 1);
             for (int bSpawn = 0; bSpawn < batchSize; bSpawn++)
             {
                 int index = 0;
@@ -71,7 +71,7 @@ public class TrapSpawner : MonoBehaviour {
 
                 GameObject g = (GameObject)Instantiate(TrapPrefabs[index]);
                 g.transform.SetParent(transform);
-                g.transform.position = new Vector3(Random.Range(0, PathWidth - sizeX[index]), 0,
+                g.transform.position = new Vector3(Random.Range(0, PathWidth - sizeX[index] + 1), 0,
                     SpawnPoint.position.z);
             }
 
