@@ -42,6 +42,9 @@ public static class Game
         }
     }
 
+    /// <summary>
+    /// Loads a scene at once; the first call to Game registers both scenes.
+    /// </summary>
     public static void Load(int index)
     {
         Host.Load(index);

@@ -47,7 +47,7 @@ namespace UnityEngine
 
         public static void Load(int index)
         {
-            Kill(Scene(false).ToList());
+            DestroyAll(Scene(false).ToList());
             roots = new List<GameObject>();
             contacts.Clear();
             doomed.Clear();
@@ -86,7 +86,7 @@ namespace UnityEngine
                     roots.Remove(g);
                 else
                     g.transform.parent.children.Remove(g.transform);
-                Kill(Walk(g, false).ToList());
+                DestroyAll(Walk(g, false).ToList());
             }
             doomed.Clear();
 
@@ -125,7 +125,7 @@ namespace UnityEngine
             return Scene(true).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
         }
 
-        private static void Kill(List<GameObject> all)
+        private static void DestroyAll(List<GameObject> all)
         {
             foreach (MonoBehaviour m in all.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
                 Send(m, "OnDestroy");
