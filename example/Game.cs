@@ -59,6 +59,7 @@ public static class Game
 
         Transform body = player.transform.GetChild(0);
         Inventory inventory = body.GetComponent<Inventory>();
+        GameObject lose = body.GetComponent<PlayerDeath>().LoseMessage;
         var road = new List<string>();
         foreach (Transform t in Object.FindObjectOfType<ItemSpawner>().transform.Cast<Transform>()
             .Concat(Object.FindObjectOfType<TrapSpawner>().transform.Cast<Transform>()))
@@ -74,7 +75,7 @@ public static class Game
             (player.IsObstructed ? ", obstructed" : "") + (player.IsCharging ? ", charging" : "") + Environment.NewLine +
             "Enemies z: " + string.Join(", ", Object.FindObjectsOfType<EnemyMovement>().Select(e => e.transform.position.z.ToString("0.0"))) + Environment.NewLine +
             $"{inventory.ItemLbl.text} [{Icon(inventory.ItemImg)}], {inventory.ShieldLbl.text} [{Icon(inventory.ShieldImg)}]" +
-            (body.GetComponent<PlayerDeath>().LoseMessage.activeSelf ? ", " + body.GetComponent<PlayerDeath>().LoseMessage.GetComponent<Text>().text : "") + Environment.NewLine +
+            (lose.activeSelf ? ", " + lose.GetComponent<Text>().text : "") + Environment.NewLine +
             $"Ground tiles {Object.FindObjectOfType<GroundSpawner>().transform.childCount}, walls {Object.FindObjectOfType<WallSpawner>().transform.childCount}" + Environment.NewLine +
             "Road: " + string.Join("; ", road) + Environment.NewLine +
             "Trees: " + string.Join("; ", Object.FindObjectsOfType<GrowingTree>().Select(t => $"z {t.transform.position.z:0.0} scale {t.transform.localScale.x:0.00}"));
