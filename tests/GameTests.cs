@@ -359,6 +359,14 @@ public class GameTests
         Assert.True(second == null);
         Assert.False(player.IsObstructed);
         Assert.Equal(1, edge.transform.localScale.x);
+
+        // A wind shield that touches the barrier the player is pressed against lifts the block.
+        Run(240);
+        Assert.True(player.IsObstructed);
+        Item(3).GetComponent<Items.ShieldEffect>().ShieldPrefab.GetComponent<Shields.WindEffect>().DoEffect(edge);
+        Run(10);
+        Assert.True(edge == null);
+        Assert.False(player.IsObstructed);
     }
 
     [Fact]

@@ -11,11 +11,14 @@ namespace Shields
         }
 
         /// <summary>
-        /// Removing the shield always re-enables death, even if it was never triggered.
+        /// Removing the shield always re-enables death, even if it was never triggered; when the
+        /// scene goes, death may be gone first.
         /// </summary>
         public void OnDestroy()
         {
-            FindObjectOfType<PlayerDeath>().enabled = true;
+            PlayerDeath death = FindObjectOfType<PlayerDeath>();
+            if (death != null)
+                death.enabled = true;
         }
 
         // Update is called once per frame

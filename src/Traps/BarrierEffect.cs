@@ -28,10 +28,13 @@ namespace Traps
         }
 
         /// <summary>
-        /// Relies on DoEffect having set plMove on first contact.
+        /// Does nothing until the player's first contact has set plMove in DoEffect, or once the
+        /// barrier is disabled.
         /// </summary>
         void OnCollisionStay(Collision collision)
         {
+            if (plMove == null || isDisabled)
+                return;
             if (!plMove.IsCharging)
                 plMove.IsObstructed = true;
             else
@@ -46,12 +49,23 @@ namespace Traps
 
         void OnCollisionExit(Collision collision)
         {
-            plMove.IsObstructed = false;
+            if (plMove != null)
+                plMove.IsObstructed = false;
         }
 
         public override void DoEffect(GameObject player)
         {
             plMove = player.GetComponent<PlayerMovement>();
+        }
+
+        /// <summary>
+        /// A removed barrier hears no exit, so like the charging break it lifts the block first.
+        /// </summary>
+        public override void Disable()
+        {
+            if (plMove != null)
+                plMove.IsObstructed = false;
+            base.Disable();
         }
     }
 }
